@@ -59,7 +59,7 @@ namespace Plugin
 				.Enrich.WithProperty("SourceName", "plugin")
 				.Enrich.WithProperty("ReleaseVersion", version)
 				.Enrich.WithProperty("ReleaseType", release)
-				.WriteTo.Http(requestUri: "https://log-collector.example")
+				.WriteTo.Http(requestUri: "https://log-collector.example", queueLimitBytes: null)
 				.WriteTo.Sentry(item =>
 				{
 					item.Dsn = "https://SENTRY_PUBLIC_KEY@sentry.example/1";
