@@ -32,6 +32,7 @@ namespace Plugin
 			catch (Exception e)
 			{
 				PluginContext.Log.Error(e.Message, e);
+				Dispose();
 				// Rethrown so the host sees the load as failed rather than running a
 				// half-initialized plugin.
 				throw;

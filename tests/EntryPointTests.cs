@@ -37,7 +37,7 @@ namespace Tests
 			{
 				File.Move(settings + ".moved", settings);
 			}
-			Assert.StartsWith("ERROR Could not find file", hostLog.ToString());
+			Assert.Matches("(?s)^ERROR Could not find file.*Plugin stopped", hostLog.ToString());
 		}
 	}
 }

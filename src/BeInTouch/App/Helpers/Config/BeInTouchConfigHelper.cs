@@ -11,7 +11,6 @@ namespace Plugin.BeInTouch.App.Helpers.Config
 
 	public sealed class BeInTouchConfigHelper
 	{
-		// CodeBase, unlike Location, survives shadow copying.
 		public BeInTouchConfig Load(string release)
 		{
 			var folder = Path.GetDirectoryName(new Uri(typeof(BeInTouchConfig).Assembly.CodeBase).LocalPath);
